@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using Ink.Runtime;
 using UnityEngine;
 using static CsvReader;
-using UnityEngine.Rendering;
 
 /// <summary>
 /// Runs the Ink story that drives the menus, turns its choices into buttons, and routes each click
