@@ -58,7 +58,7 @@ public class CsvWriter : MonoBehaviour
     }
 
     /*
-     * Write_Csv goes through the vocabulary lists and writes a .csv file with a header line for each of them
+     * Write_Csv goes through the vocabulary lists and writes a .csv file with a header line and a row per flashcard for each of them
      * in the "persistentDataPath" path. The path can be seen through the Debug.Log() in the Start() method of this class.
      * 
      * The incredibly low-level path on a MacBook is something like this..
@@ -95,7 +95,8 @@ public class CsvWriter : MonoBehaviour
                 copy_tw = new StreamWriter(filename, true);
                 for (int i = 0; i < file_to_read_and_copy.my_flashcard_list.flashcard.Length; i++)
                 {
- 
+                    CsvReader.Flashcard flashcard = file_to_read_and_copy.my_flashcard_list.flashcard[i];
+                    copy_tw.WriteLine($"{flashcard.simplified_character}, {flashcard.english_definition}, {flashcard.correct}, {flashcard.attempts}");
                 }
                 copy_tw.Close();
 

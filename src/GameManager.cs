@@ -259,6 +259,7 @@ public class GameManager : MonoBehaviour
             //QUIT GAME - OR ENDGAME
             case (int)UI_Controllers.Quit:
                 Debug.Log("Quit Game Requested");
+                csv_writer_script.Write_Csv();
                 Application.Quit();
                 break;
 

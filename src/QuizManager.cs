@@ -22,7 +22,8 @@ public class QuizManager : MonoBehaviour
     public int number_of_cards_in_flashcard_deck;
 
     /// <summary>
-    /// In this script it is always overwritten from adaptive_quiz_number_of_buttons before use.
+    /// In this script it is always overwritten before use: from adaptive_quiz_number_of_buttons in the
+    /// adaptive quiz, and from the Ink story's count that GameManager reads for the other types.
     /// </summary>
     public int number_of_buttons_desired_for_quiz; // this is an integer that sets how many buttons will appear in our quiz. It can be seen in the Inspector. 
 
@@ -251,7 +252,7 @@ public class QuizManager : MonoBehaviour
 
             case (int)Flashcard_Test_Types.character_sound:
                 content_display_text.text = "<b>" + vocab_list.flashcard[current_question].simplified_character + "</b>\n";
-
+                audio_clips_script.play_sound(vocab_list.flashcard[current_question].english_definition);
                 break;
 
             case (int)Flashcard_Test_Types.pinyin_to_character:
@@ -358,15 +359,15 @@ public class QuizManager : MonoBehaviour
     void Is_The_List_Small_Enough(int[] array_member_count, string[] button_text, string ui_controller)
     {
 
-        // Both branches read the adaptive count, so every test type uses the size the adaptive
-        // rules have set.
+        // Only the adaptive quiz uses the size the adaptive rules have set; the other test types
+        // use the Ink story's number_of_quiz_buttons.
         if (flashcard_test_type == (int)Flashcard_Test_Types.adaptive_test)
         {
             number_of_buttons_desired_for_quiz = adaptive_quiz_number_of_buttons;
         }
         else
         {
-            number_of_buttons_desired_for_quiz = adaptive_quiz_number_of_buttons;
+            number_of_buttons_desired_for_quiz = game_manager_script.number_of_buttons_for_quiz;
         }
 
 
@@ -525,7 +526,7 @@ public class QuizManager : MonoBehaviour
 
         for (int i = 0; i < vocab_list.flashcard.Length; i++) //a for loop to search the flashcards for the answer given - add 1 to the attempts on the matching card, regardless of whether player is right or not
         {
-            if ((vocab_list.flashcard[i].english_definition == player_answer_text) || (vocab_list.flashcard[i].pinyin == player_answer_text))
+            if ((vocab_list.flashcard[i].english_definition == player_answer_text) || (vocab_list.flashcard[i].pinyin == player_answer_text) || (vocab_list.flashcard[i].simplified_character == player_answer_text))
             {
                 vocab_list.flashcard[i].attempts += 1;
             }
