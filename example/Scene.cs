@@ -119,7 +119,7 @@ public static class Scene
         return buttons;
     }
 
-    static string Label(Button button)
+    public static string Label(Button button)
     {
         if (button.image.sprite != null)
             return "image: " + button.image.sprite.name;
