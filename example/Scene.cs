@@ -62,7 +62,6 @@ public static class Scene
         }
 
         var button_manager = Child(canvas, "Button Manager").AddComponent<ButtonManager>();
-        button_manager.canvas = canvas.transform;
         button_manager.grid_layout_group = button_manager.gameObject.AddComponent<GridLayoutGroup>();
         button_manager.button_prefab = Button_Prefab("Choice Button");
         button_manager.quit_button_prefab = Button_Prefab("Quit Button");

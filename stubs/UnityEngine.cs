@@ -329,7 +329,7 @@ namespace UnityEngine
         static readonly List<Action> clicks = new List<Action>();
         static int frame;
 
-        public static float time { get; private set; }
+        static float time;
         public static bool quit;
 
         public static bool coroutinesPending => coroutines.Count > 0;
