@@ -645,7 +645,7 @@ public class QuizManager : MonoBehaviour
             }
             content_display_text.text = " ( X __ X )";
 
-            // Each size from 4 to 10 gives one warning before it drops. The first mistake turns
+            // Each size from 4 to 11 gives one warning before it drops. The first mistake turns
             // the background magenta and sets the flag to 1. The second mistake at the same size
             // removes one button, clears the flag and leaves the background red. At 3 buttons the
             // default case applies, so the count never drops below 3.
@@ -800,6 +800,7 @@ public class QuizManager : MonoBehaviour
                     }
                     break;
                 case (10):
+                case (11):
                     switch (mistakes_since_last_button_number_change)
                     {
                         case (0):
