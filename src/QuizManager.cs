@@ -109,7 +109,7 @@ public class QuizManager : MonoBehaviour
         
         content_display_text.text = "Total Attempts: " + (total_attempts).ToString();
         content_display_text.text += "\nTotal Correct: " + (total_correct).ToString();
-        total_average = (total_correct / total_attempts);
+        total_average = (total_attempts < 1) ? 0 : (total_correct / total_attempts);
         content_display_text.text += "\nTotal Accuracy: " + (total_average).ToString("0.0 %");
 
     }
@@ -900,7 +900,7 @@ public class QuizManager : MonoBehaviour
 
         content_display_text.text = "Total Attempts: " + (total_attempts).ToString();
         content_display_text.text += "\nTotal Correct: " + (total_correct).ToString();
-        total_average = (total_correct / total_attempts);
+        total_average = (total_attempts < 1) ? 0 : (total_correct / total_attempts);
         content_display_text.text += "\nTotal Accuracy: " + (total_average).ToString("0.0 %");
 
     }
