@@ -205,6 +205,8 @@ public class GameManager : MonoBehaviour
                     Reset_ink_story();
 
                     quiz_active = false;
+                    // The reset's Continue used up Intro's line, so start Intro again to show it.
+                    ink_story.ChoosePathString("Intro");
                     Load_UI_Screen_From_Ink_Script();
         
                     //We need to exit this if block. Yes, it is all in one place, but it is 
@@ -236,6 +238,8 @@ public class GameManager : MonoBehaviour
                     Reset_ink_story();
 
                     learning_flashcards = false;
+                    // The reset's Continue used up Intro's line, so start Intro again to show it.
+                    ink_story.ChoosePathString("Intro");
                     Load_UI_Screen_From_Ink_Script();
 
                     //We need to exit this if block. Yes, it is all in one place, but it is 
