@@ -28,7 +28,7 @@ public class ButtonManager : MonoBehaviour
     /// Option index i is what GameManager.Update_UI receives when this button is clicked. It also
     /// leaves text pointing at this button's label, which the image branch below shrinks.
     /// </summary>
-    void Do_A_Bunch_Of_Stuff(Button choice_button, string button_text, int i)
+    void Set_Up_Choice_Button(Button choice_button, string button_text, int i)
     {
         player_choice_button_script = choice_button.transform.GetComponent<PlayerChoiceButton>();
         player_choice_button_script.option_number = i;
@@ -62,7 +62,7 @@ public class ButtonManager : MonoBehaviour
                 // worldPositionStays false keeps the prefab's local values, so the grid layout
                 // places the button.
                 choice_button.transform.SetParent(this.transform, false);
-                Do_A_Bunch_Of_Stuff(choice_button, button_text[i], i);
+                Set_Up_Choice_Button(choice_button, button_text[i], i);
             }
 
             else
@@ -70,7 +70,7 @@ public class ButtonManager : MonoBehaviour
                      
                 choice_button = Instantiate(button_prefab);
                 choice_button.transform.SetParent(this.transform, false);
-                Do_A_Bunch_Of_Stuff(choice_button, button_text[i], i);
+                Set_Up_Choice_Button(choice_button, button_text[i], i);
             
             }
 
