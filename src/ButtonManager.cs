@@ -7,8 +7,8 @@ using System.Text;
 
 /// <summary>
 /// Rebuilds the choice buttons under this transform whenever Ink or a quiz offers options.
-/// ui_controller 3 gives image buttons and 4 uses the learn-vocabulary prefab; both also add a quit
-/// button.
+/// ui_controller QuizManager gives image buttons and LearnVocabulary uses the learn-vocabulary
+/// prefab; both also add a quit button.
 /// </summary>
 public class ButtonManager : MonoBehaviour
 {
@@ -40,8 +40,8 @@ public class ButtonManager : MonoBehaviour
     }
 
     /// <summary>
-    /// button_text needs at least number_buttons_required entries. When ui_control is 3, entries
-    /// are lowercased in place, so the caller's array changes too.
+    /// button_text needs at least number_buttons_required entries. When ui_control is QuizManager,
+    /// entries are lowercased in place, so the caller's array changes too.
     /// </summary>
     public void Button_Instantiate_Method(int number_buttons_required, string[] button_text, int ui_control)
     {
@@ -56,7 +56,7 @@ public class ButtonManager : MonoBehaviour
         {
             Button choice_button;
 
-            if(ui_controller == 4)
+            if(ui_controller == (int)GameManager.UI_Controllers.LearnVocabulary)
             {
                 choice_button = Instantiate(learnVocabulary_button_prefab);
                 // worldPositionStays false keeps the prefab's local values, so the grid layout
@@ -75,7 +75,7 @@ public class ButtonManager : MonoBehaviour
             }
 
             //If ui_controller == 3, and we are doing image buttons... Give the button the image.
-            if (ui_controller == 3)
+            if (ui_controller == (int)GameManager.UI_Controllers.QuizManager)
             {
                 //Loads images placed into the "Resources/Images" folder and stores them in an array, called "button_images".
                 button_image = Resources.LoadAll<Sprite>("Images/");
@@ -123,14 +123,14 @@ public class ButtonManager : MonoBehaviour
         switch (ui_controller)
         {
             //Make the word learning progress quiz
-            case 3:
+            case (int)GameManager.UI_Controllers.QuizManager:
                 // Quiz (3) and learn-vocabulary (4) screens both end with a quit button after the
                 // choices.
                 Make_A_Quit_Button();
                 break;
 
             //Make a button to give users the option to quit learning.
-            case 4:
+            case (int)GameManager.UI_Controllers.LearnVocabulary:
                 Make_A_Quit_Button();
                 break;           
 

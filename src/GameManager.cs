@@ -309,38 +309,38 @@ public class GameManager : MonoBehaviour
         {
             // flashcard_test_type codes 0 to 5 are read by QuizManager; 5 selects the adaptive
             // quiz.
-            quiz_manager_script.flashcard_test_type = 0;
+            quiz_manager_script.flashcard_test_type = (int)QuizManager.Flashcard_Test_Types.character_and_pinyin_meaning;
         });
 
 
         //1 = Character--> Definition
         ink_story.BindExternalFunction("Quiz_Character_Meaning", () =>
         {
-            quiz_manager_script.flashcard_test_type = 1;
+            quiz_manager_script.flashcard_test_type = (int)QuizManager.Flashcard_Test_Types.character_meaning;
         });
 
         //2 = Character --> Pinyin
         ink_story.BindExternalFunction("Quiz_Character_To_Pinyin_Sound", () =>
         {
-            quiz_manager_script.flashcard_test_type = 2;
+            quiz_manager_script.flashcard_test_type = (int)QuizManager.Flashcard_Test_Types.character_sound;
         });
 
         //3 = Pinyin --> Character
         ink_story.BindExternalFunction("Quiz_Pinyin_Sound_To_Character", () =>
         {
-            quiz_manager_script.flashcard_test_type = 3;
+            quiz_manager_script.flashcard_test_type = (int)QuizManager.Flashcard_Test_Types.pinyin_to_character;
         });
 
         //4 = Pinyin --> Definition
         ink_story.BindExternalFunction("Quiz_Pinyin_To_Meaning", () =>
         {
-            quiz_manager_script.flashcard_test_type = 4;
+            quiz_manager_script.flashcard_test_type = (int)QuizManager.Flashcard_Test_Types.pinyin_to_meaning;
 
         });
 
         ink_story.BindExternalFunction("Adaptive_Quiz", () =>
         {
-            quiz_manager_script.flashcard_test_type = 5;
+            quiz_manager_script.flashcard_test_type = (int)QuizManager.Flashcard_Test_Types.adaptive_test;
 
         });
     }

@@ -168,7 +168,7 @@ public class QuizManager : MonoBehaviour
         array = new[] { vocab_list.flashcard[current_question].english_definition };
         // Only the meaning is passed, as a single button, so the learn view shows the card and its
         // definition.
-        button_manager_script.Button_Instantiate_Method(1, array, 4);
+        button_manager_script.Button_Instantiate_Method(1, array, (int)GameManager.UI_Controllers.LearnVocabulary);
     }
 
     public void Initiate_A_Flashcard_Quiz(int topic_number)
@@ -514,8 +514,8 @@ public class QuizManager : MonoBehaviour
         }
 
         // The last argument selects the radio-button layout in ButtonManager. The learn view
-        // passes 4 instead.
-        button_manager_script.Button_Instantiate_Method(button_text.Length, button_text, 3); //the last one means the radio_buttons option from the ButtonManager script
+        // passes LearnVocabulary instead.
+        button_manager_script.Button_Instantiate_Method(button_text.Length, button_text, (int)GameManager.UI_Controllers.QuizManager); //the last one means the radio_buttons option from the ButtonManager script
 
     }
 
