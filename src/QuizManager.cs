@@ -272,25 +272,25 @@ public class QuizManager : MonoBehaviour
                 {
                     default:
                         break;
-                    case (0):
+                    case (int)Flashcard_Test_Types.character_and_pinyin_meaning:
 
                         content_display_text.text = "<b>" + vocab_list.flashcard[current_question].simplified_character + "</b>\n";
                         content_display_text.text += vocab_list.flashcard[current_question].pinyin + "\n";
                         break;
 
-                    case (1):
+                    case (int)Flashcard_Test_Types.character_meaning:
                         content_display_text.text = "<b>" + vocab_list.flashcard[current_question].simplified_character + "</b>\n";
                         break;
 
-                    case (2):
+                    case (int)Flashcard_Test_Types.character_sound:
                         content_display_text.text = "<b>" + vocab_list.flashcard[current_question].simplified_character + "</b>\n";
                         break;
 
-                    case (3):
+                    case (int)Flashcard_Test_Types.pinyin_to_character:
                         content_display_text.text = vocab_list.flashcard[current_question].pinyin + "\n";
                         break;
 
-                    case (4):
+                    case (int)Flashcard_Test_Types.pinyin_to_meaning:
                         content_display_text.text = vocab_list.flashcard[current_question].pinyin + "\n";
                         break;
                 }
@@ -414,28 +414,27 @@ public class QuizManager : MonoBehaviour
                     break;
 
                 // The adaptive sub-type chosen when the question was shown decides the answer
-                // field here. Cases 0, 1 and 4 use the definition, 2 uses pinyin and 3 uses the
-                // character.
+                // field here, as the fixed test type of the same value does above.
                 case (int)Flashcard_Test_Types.adaptive_test:
                     switch (adaptive_quiz_int)
                     {
-                        case (0):
+                        case (int)Flashcard_Test_Types.character_and_pinyin_meaning:
                             array[i] = vocab_list.flashcard[(array_member_count[i])].english_definition;
                             break;
 
-                        case (1):
+                        case (int)Flashcard_Test_Types.character_meaning:
                             array[i] = vocab_list.flashcard[(array_member_count[i])].english_definition;
                             break;
 
-                        case (2):
+                        case (int)Flashcard_Test_Types.character_sound:
                             array[i] = vocab_list.flashcard[(array_member_count[i])].pinyin;
                             break;
 
-                        case (3):
+                        case (int)Flashcard_Test_Types.pinyin_to_character:
                             array[i] = vocab_list.flashcard[(array_member_count[i])].simplified_character;
                             break;
 
-                        case (4):
+                        case (int)Flashcard_Test_Types.pinyin_to_meaning:
                             array[i] = vocab_list.flashcard[(array_member_count[i])].english_definition;
                             break;
 
@@ -475,23 +474,23 @@ public class QuizManager : MonoBehaviour
 
                 switch (adaptive_quiz_int)
                 {
-                    case (0):
+                    case (int)Flashcard_Test_Types.character_and_pinyin_meaning:
                         array[overwrite_position] = vocab_list.flashcard[(current_question)].english_definition;
                         break;
 
-                    case (1):
+                    case (int)Flashcard_Test_Types.character_meaning:
                         array[overwrite_position] = vocab_list.flashcard[(current_question)].english_definition;
                         break;
 
-                    case (2):
+                    case (int)Flashcard_Test_Types.character_sound:
                         array[overwrite_position] = vocab_list.flashcard[(current_question)].pinyin;
                         break;
 
-                    case (3):
+                    case (int)Flashcard_Test_Types.pinyin_to_character:
                         array[overwrite_position] = vocab_list.flashcard[(current_question)].simplified_character;
                         break;
 
-                    case (4):
+                    case (int)Flashcard_Test_Types.pinyin_to_meaning:
                         array[overwrite_position] = vocab_list.flashcard[(current_question)].english_definition;
                         break;
 
