@@ -164,8 +164,7 @@ public class QuizManager : MonoBehaviour
         current_question = UnityEngine.Random.Range(0, number_of_cards_in_flashcard_deck);
         content_display_text.text = "<b>" + vocab_list.flashcard[current_question].simplified_character + "</b>\n";
         content_display_text.text += (vocab_list.flashcard[current_question].pinyin);
-        string[] array;
-        array = new[] { vocab_list.flashcard[current_question].english_definition };
+        string[] array = new[] { vocab_list.flashcard[current_question].english_definition };
         // Only the meaning is passed, as a single button, so the learn view shows the card and its
         // definition.
         button_manager_script.Button_Instantiate_Method(1, array, (int)GameManager.UI_Controllers.LearnVocabulary);
@@ -230,8 +229,7 @@ public class QuizManager : MonoBehaviour
 
         int Random_Int()
         {
-            var random = UnityEngine.Random.Range(0, (number_of_cards_in_flashcard_deck));
-            return random;
+            return UnityEngine.Random.Range(0, number_of_cards_in_flashcard_deck);
         }
         current_question = Random_Int(); //to choose a random flashcard from the deck
 
@@ -301,9 +299,7 @@ public class QuizManager : MonoBehaviour
 
     private string[] Create_A_String_Array_Of_Possible_Questions() //to create the list of all the questions (e.g. all 30 english definitions, all 30 simplified characters etc...) to choose from 
     {
-        var button_text = new string[(number_of_cards_in_flashcard_deck)];
-
-        return button_text;
+        return new string[number_of_cards_in_flashcard_deck];
     }
 
 
@@ -316,16 +312,14 @@ public class QuizManager : MonoBehaviour
     public void Truncate_List_For_ButtonManager_Script(int number_of_cards_in_current_array, string[] button_text, string ui_controller)
     {
 
-        int array_length;
-        array_length = (number_of_cards_in_current_array - 1);
+        int array_length = number_of_cards_in_current_array - 1;
         int[] array_member_count = new int[array_length];
 
         for (int i = 0; i < array_length; i++)
         {
             // Indices are always drawn from the whole deck. Duplicates are possible, so two
             // options may show the same text.
-            int chosen_flashcard_member = Return_An_Int(number_of_cards_in_flashcard_deck);
-            array_member_count[i] = chosen_flashcard_member;
+            array_member_count[i] = Return_An_Int(number_of_cards_in_flashcard_deck);
         }
 
         Is_The_List_Small_Enough(array_member_count, button_text, "QuizManager");
@@ -351,9 +345,7 @@ public class QuizManager : MonoBehaviour
 
     private int Return_An_Int_Part_II(int total_number_of_cards_in_deck)
     {
-        int new_random_int; 
-        new_random_int = Return_An_Int(total_number_of_cards_in_deck);
-        return new_random_int;
+        return Return_An_Int(total_number_of_cards_in_deck);
     }
 
     void Is_The_List_Small_Enough(int[] array_member_count, string[] button_text, string ui_controller)
