@@ -313,16 +313,16 @@ public class QuizManager : MonoBehaviour
     {
 
         int array_length = number_of_cards_in_current_array - 1;
-        int[] array_member_count = new int[array_length];
+        int[] chosen_card_indices = new int[array_length];
 
         for (int i = 0; i < array_length; i++)
         {
             // Indices are always drawn from the whole deck. Duplicates are possible, so two
             // options may show the same text.
-            array_member_count[i] = Return_An_Int(number_of_cards_in_flashcard_deck);
+            chosen_card_indices[i] = Return_An_Int(number_of_cards_in_flashcard_deck);
         }
 
-        Is_The_List_Small_Enough(array_member_count, button_text, "QuizManager");
+        Is_The_List_Small_Enough(chosen_card_indices, button_text, "QuizManager");
     }
 
     /// <summary>
@@ -348,7 +348,7 @@ public class QuizManager : MonoBehaviour
         return Return_An_Int(total_number_of_cards_in_deck);
     }
 
-    void Is_The_List_Small_Enough(int[] array_member_count, string[] button_text, string ui_controller)
+    void Is_The_List_Small_Enough(int[] chosen_card_indices, string[] button_text, string ui_controller)
     {
 
         // Only the adaptive quiz uses the size the adaptive rules have set; the other test types
@@ -363,46 +363,46 @@ public class QuizManager : MonoBehaviour
         }
 
 
-        if (array_member_count.Length < number_of_buttons_desired_for_quiz)
+        if (chosen_card_indices.Length < number_of_buttons_desired_for_quiz)
         {
-            Setup_Flashcard_Answers_Options(array_member_count, button_text);
+            Setup_Flashcard_Answers_Options(chosen_card_indices, button_text);
         }
         else
         {
-            Truncate_List_For_ButtonManager_Script(array_member_count.Length, button_text, "QuizManager"); //keep going
+            Truncate_List_For_ButtonManager_Script(chosen_card_indices.Length, button_text, "QuizManager"); //keep going
         }
     }
 
-    void Setup_Flashcard_Answers_Options(int[] array_member_count, string[] button_text)
+    void Setup_Flashcard_Answers_Options(int[] chosen_card_indices, string[] button_text)
     {
         // First each slot takes the field that the current test type asks for. Then one random
         // slot is overwritten with the asked card's field, so exactly that slot is sure to be
         // correct.
-        string[] array = new string[(array_member_count.Length)];
+        string[] array = new string[(chosen_card_indices.Length)];
 
-        for (int i = 0; i < (array_member_count.Length); i++)
+        for (int i = 0; i < (chosen_card_indices.Length); i++)
         {
 
             switch (flashcard_test_type)
             {
                 case (int)Flashcard_Test_Types.character_and_pinyin_meaning:
-                    array[i] = vocab_list.flashcard[(array_member_count[i])].english_definition;
+                    array[i] = vocab_list.flashcard[(chosen_card_indices[i])].english_definition;
                     break;
 
                 case (int)Flashcard_Test_Types.character_meaning:
-                    array[i] = vocab_list.flashcard[(array_member_count[i])].english_definition;
+                    array[i] = vocab_list.flashcard[(chosen_card_indices[i])].english_definition;
                     break;
 
                 case (int)Flashcard_Test_Types.character_sound:
-                    array[i] = vocab_list.flashcard[(array_member_count[i])].pinyin;
+                    array[i] = vocab_list.flashcard[(chosen_card_indices[i])].pinyin;
                     break;
 
                 case (int)Flashcard_Test_Types.pinyin_to_character:
-                    array[i] = vocab_list.flashcard[(array_member_count[i])].simplified_character;
+                    array[i] = vocab_list.flashcard[(chosen_card_indices[i])].simplified_character;
                     break;
 
                 case (int)Flashcard_Test_Types.pinyin_to_meaning:
-                    array[i] = vocab_list.flashcard[(array_member_count[i])].english_definition;
+                    array[i] = vocab_list.flashcard[(chosen_card_indices[i])].english_definition;
                     break;
 
                 // The adaptive sub-type chosen when the question was shown decides the answer
@@ -411,23 +411,23 @@ public class QuizManager : MonoBehaviour
                     switch (adaptive_quiz_int)
                     {
                         case (int)Flashcard_Test_Types.character_and_pinyin_meaning:
-                            array[i] = vocab_list.flashcard[(array_member_count[i])].english_definition;
+                            array[i] = vocab_list.flashcard[(chosen_card_indices[i])].english_definition;
                             break;
 
                         case (int)Flashcard_Test_Types.character_meaning:
-                            array[i] = vocab_list.flashcard[(array_member_count[i])].english_definition;
+                            array[i] = vocab_list.flashcard[(chosen_card_indices[i])].english_definition;
                             break;
 
                         case (int)Flashcard_Test_Types.character_sound:
-                            array[i] = vocab_list.flashcard[(array_member_count[i])].pinyin;
+                            array[i] = vocab_list.flashcard[(chosen_card_indices[i])].pinyin;
                             break;
 
                         case (int)Flashcard_Test_Types.pinyin_to_character:
-                            array[i] = vocab_list.flashcard[(array_member_count[i])].simplified_character;
+                            array[i] = vocab_list.flashcard[(chosen_card_indices[i])].simplified_character;
                             break;
 
                         case (int)Flashcard_Test_Types.pinyin_to_meaning:
-                            array[i] = vocab_list.flashcard[(array_member_count[i])].english_definition;
+                            array[i] = vocab_list.flashcard[(chosen_card_indices[i])].english_definition;
                             break;
 
 
@@ -439,7 +439,7 @@ public class QuizManager : MonoBehaviour
 
         // The range is 0 to Length minus 1, so the correct answer can land in any slot, including
         // the first or the last.
-        int overwrite_position = UnityEngine.Random.Range(0, array_member_count.Length); //to randomly choose the position of the correct answer from the array
+        int overwrite_position = UnityEngine.Random.Range(0, chosen_card_indices.Length); //to randomly choose the position of the correct answer from the array
         switch (flashcard_test_type)
         {
             case (int)Flashcard_Test_Types.character_and_pinyin_meaning:
