@@ -31,7 +31,7 @@ public class PlayerChoiceButton : MonoBehaviour
         //Set the child with the text button. The textMeshProUGUI is set to a prefab button that has already got text.
         button = GetComponent<Button>();
         // The label is read at click time, so image buttons with font size 0 still send their
-        // lowercased text.
+        // label text as it was set, e.g. "Cat".
         text = button.GetComponentInChildren<TextMeshProUGUI>();
     }
 
